@@ -28,9 +28,8 @@ namespace Agilent.Vee.AddIn.Utilities
                     if (token.AddInFullName == fullClassName &&
                         token.AssemblyName.CodeBase == assemblyName)
                     {
-                        // Activating with a security level starts the add-in in a new application
-                        // domain.
-                        return token.Activate<IExtensibleVeeObject>(AddInSecurityLevel.FullTrust);
+                        // Runs in the current application domain, like the first activation.
+                        return token.Activate<IExtensibleVeeObject>(AppDomain.CurrentDomain);
                     }
                 }
             }

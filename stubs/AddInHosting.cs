@@ -7,8 +7,6 @@ namespace System.AddIn.Hosting
     using System.Linq;
     using System.Reflection;
 
-    public enum AddInSecurityLevel { FullTrust }
-
     public static class AddInStore
     {
         private static string Store(string root) => Path.Combine(root, "AddIns.store");
@@ -58,9 +56,6 @@ namespace System.AddIn.Hosting
             AddInController.s_live[addIn] = new AddInController(addIn);
             return addIn;
         }
-
-        // .NET has no new application domain to start it in.
-        public T Activate<T>(AddInSecurityLevel level) => Activate<T>(AppDomain.CurrentDomain);
     }
 
     public class AddInController
