@@ -40,14 +40,12 @@ namespace Agilent.Vee.AddIn.Utilities
             }
 
             // Runs the add-in inside the caller's application domain.
-            IVeeExtensibility extensibility = tokens[0].Activate<IVeeExtensibility>(AppDomain.CurrentDomain);
-            return extensibility;
+            return tokens[0].Activate<IVeeExtensibility>(AppDomain.CurrentDomain);
         }
 
         public static void UnloadAddin(IVeeExtensibility extensibility)
         {
-            AddInController controller = AddInController.GetAddInController(extensibility);
-            controller.Shutdown();            
+            AddInController.GetAddInController(extensibility).Shutdown();
         }
     }
 }
